@@ -23,4 +23,24 @@ public class EngineTests
         Assert.Equal(Enum.GetNames(typeof(ChannelName)).Take(25), received.Channels.Select(c => c.ToString()));
         Assert.Equal(128u, received.SamplingRate);
     }
+
+    [Fact]
+    public void UserCountCountsTheHeadsetsUserAndCancelStopsDelivery()
+    {
+        var kept = new ManualResetEventSlim();
+        var cancelledCalls = 0;
+        Action<EEGEventArgs> cancelled = e => cancelledCalls++;
+        using (var engine = Factory.Instance.CreateEmoEngine())
+        {
+            engine.Subscribe(cancelled);
+            engine.Subscribe(e => kept.Set());
+            engine.Cancel(cancelled);
+            Assert.Equal(0, engine.UserCount);
+            engine.Connect();
+            Assert.True(SpinWait.SpinUntil(() => engine.UserCount == 1, 5000));
+            engine.Start();
+            Assert.True(kept.Wait(5000));
+        }
+        Assert.Equal(0, cancelledCalls);
+    }
 }

@@ -9,7 +9,7 @@ namespace CSVImporterTestProject
         {
             var importer = new CSVImporter();
 
-			importer.OpenFile(@"C:\Projects\P7\zendano\data\logs\dhil-N-17-10-13.csv");
+			importer.OpenFile(args.Length > 0 ? args[0] : @"C:\Projects\P7\zendano\data\logs\dhil-N-17-10-13.csv");
 			var rows = importer.ReadAll();
 			for (var i = 0; i < rows.Count; i++)
 			{

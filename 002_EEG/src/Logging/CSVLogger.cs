@@ -29,7 +29,7 @@ namespace Logging
         public void Open(String filename, FileMode mode, Encoding encoding)
         {
             // FileShare.Read lets other processes read the file while it is being written.
-            var stream = new FileStream(filename, mode, FileAccess.ReadWrite, FileShare.Read);
+            var stream = new FileStream(filename, mode, FileAccess.Write, FileShare.Read);
             writer = new StreamWriter(stream, encoding);
             Filename = filename;
         }

@@ -224,8 +224,12 @@ namespace EEG.Logging.EmoLogger
             // Buffer and window sizes match, so CenterCommand and LogCount positions stay on
             // screen without scrolling.
             Console.SetWindowSize(Console.LargestWindowWidth - 2, Console.LargestWindowHeight - 2); // full console
-            Console.BufferWidth = Console.LargestWindowWidth - 2; // remove potential scrollbars
-            Console.BufferHeight = Console.LargestWindowHeight - 2; // remove potential scrollbars
+            try
+            {
+                Console.BufferWidth = Console.LargestWindowWidth - 2; // remove potential scrollbars
+                Console.BufferHeight = Console.LargestWindowHeight - 2; // remove potential scrollbars
+            }
+            catch (NotSupportedException) { } // a console that can't size its buffer keeps its own
 
             // The en-US culture gives threads that use the default culture "." as the decimal
             // separator, so numbers do not clash with the comma delimiter.
