@@ -27,14 +27,19 @@ public class EngineTests
     [Fact]
     public void UserCountCountsTheHeadsetsUserAndCancelStopsDelivery()
     {
-        var kept = new ManualResetEventSlim();
+        var kept = new CountdownEvent(2);
         var cancelledCalls = 0;
+        var onceCalls = 0;
         Action<EEGEventArgs> cancelled = e => cancelledCalls++;
         using (var engine = Factory.Instance.CreateEmoEngine())
         {
             engine.Subscribe(cancelled);
-            engine.Subscribe(e => kept.Set());
+            engine.Subscribe(e => { if (kept.CurrentCount > 0) kept.Signal(); });
             engine.Cancel(cancelled);
+            // A handler that cancels itself while it is notified gets one event and stops no other.
+            Action<EEGEventArgs> once = null;
+            once = e => { onceCalls++; engine.Cancel(once); };
+            engine.Subscribe(once);
             Assert.Equal(0, engine.UserCount);
             engine.Connect();
             Assert.True(SpinWait.SpinUntil(() => engine.UserCount == 1, 5000));
@@ -42,5 +47,6 @@ public class EngineTests
             Assert.True(kept.Wait(5000));
         }
         Assert.Equal(0, cancelledCalls);
+        Assert.Equal(1, onceCalls);
     }
 }

@@ -114,13 +114,17 @@ public class DesignPatternsTests
     }
 
     [Fact]
-    public void NotifierGoesOnWhenASubscriberThrows()
+    public void NotifierGoesOnWhenASubscriberThrowsOrCancelsItself()
     {
         var notifier = new Notifier<int>();
         var received = new List<int>();
+        Action<int> once = null;
+        once = data => notifier.Remove(once);
         notifier.Add(data => { throw new InvalidOperationException(); });
+        notifier.Add(once);
         notifier.Add(received.Add);
         notifier.Notify(7);
-        Assert.Equal(new[] { 7 }, received);
+        notifier.Notify(8);
+        Assert.Equal(new[] { 7, 8 }, received);
     }
 }

@@ -21,6 +21,12 @@ public class ProgramTests
         });
     }
 
+    private static Process StartEmoLoggerOnATerminal(string file)
+    {
+        return Start("script", "-qfec \"stty cols 100 rows 30; TERM=xterm exec mono EmoLogger.exe tester right "
+            + file + "\" /dev/null");
+    }
+
     private static string Output(Process process)
     {
         process.StandardInput.Close();
@@ -56,8 +62,7 @@ public class ProgramTests
     {
         var file = Path.GetTempFileName();
         File.WriteAllText(file, "Timestamp,Channel,Data,User,Label\n");
-        var process = Start("script", "-qfec \"stty cols 100 rows 30; TERM=xterm exec mono EmoLogger.exe tester right "
-            + file + "\" /dev/null");
+        var process = StartEmoLoggerOnATerminal(file);
         var prompted = new ManualResetEventSlim();
         process.OutputDataReceived += (sender, e) => { if (e.Data != null && e.Data.Contains("Press <space>")) prompted.Set(); };
         process.BeginOutputReadLine();
@@ -79,5 +84,20 @@ public class ProgramTests
         Assert.Equal("Timestamp", rows[0][0]);
         Assert.Equal(Enum.GetNames(typeof(EEG.Data.ChannelName)).Take(25), rows.Skip(1).Select(row => row[1]));
         Assert.All(rows.Skip(1), row => Assert.Equal(new[] { "tester", "R" }, row.Skip(3)));
+    }
+
+    [Fact]
+    public void EmoLoggerShowsAnErrorUntilEnterAndExitsWithOne()
+    {
+        var process = StartEmoLoggerOnATerminal("/nonexistent/log.csv");
+        var shown = new ManualResetEventSlim();
+        process.OutputDataReceived += (sender, e) => { if (e.Data != null && e.Data.Contains("I/O error: EmoLogger: ")) shown.Set(); };
+        process.BeginOutputReadLine();
+        Assert.True(shown.Wait(20000));
+        Assert.False(process.WaitForExit(1000));
+        process.StandardInput.Write("\r");
+        process.StandardInput.Flush();
+        Assert.True(process.WaitForExit(20000));
+        Assert.Equal(1, process.ExitCode);
     }
 }

@@ -86,6 +86,7 @@ namespace Utils
         {
             // FileShare.Read lets other readers open the file but blocks writers while it is open.
             var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
+            Close(); // a file opened before is closed once the new one is open
             sr = new StreamReader(stream, encoding);
             // The name is set only after the stream opens, so a failed open leaves the importer in
             // its previous state.

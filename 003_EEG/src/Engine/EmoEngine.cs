@@ -108,16 +108,16 @@ namespace EEG.Engine
         /// </summary>
         public override void Start()
         {
-            // The lock covers only the enable loop, so a user added between the loop and
-            // StartDataPolling sees IsPolling false and is not enabled.
+            // The lock covers the enable loop and StartDataPolling, so a user added meanwhile is
+            // either enabled here or sees IsPolling true and is enabled in OnEngineUserAdded.
             lock (this.ConnectedUsers)
             {
                 foreach (uint userID in this.ConnectedUsers)
                 {
                     this.EnableDataAcquisition(userID);
                 }
+                this.StartDataPolling();
             }
-            this.StartDataPolling();
             _isPolling = true;
         }
 
@@ -174,6 +174,11 @@ namespace EEG.Engine
                 {
                     this.Disconnect();
                 }
+
+                this.engine.UserAdded -= new Emotiv.EmoEngine.UserAddedEventHandler(OnEngineUserAdded);
+                this.engine.UserRemoved -= new Emotiv.EmoEngine.UserRemovedEventHandler(OnEngineUserRemoved);
+                // Take throws once the queue is empty, which ends the EventProcessor thread.
+                this.EventQueue.CompleteAdding();
             }
         }
 
@@ -239,7 +244,7 @@ namespace EEG.Engine
             {
                 this.ConnectedUsers.Add(e.userId);
             }
-            // Checked outside the lock, so this can race with Start or Stop.
+            // Checked outside the lock, so this can race with Stop.
             if (this.IsPolling)
                 this.EnableDataAcquisition(e.userId);
         }

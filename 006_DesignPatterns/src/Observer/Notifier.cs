@@ -4,7 +4,9 @@ using System.Collections.Generic;
 namespace DesignPatterns.Observer
 {
     /// <summary>
-    /// Passes data to every subscriber, and a failing subscriber does not stop the others.
+    /// Passes data to every subscriber, and a failing subscriber does not stop the others. A
+    /// subscriber may subscribe or cancel while being notified; that notification still goes to
+    /// the subscribers it started with.
     /// </summary>
     public class Notifier<TData>
     {
@@ -19,7 +21,9 @@ namespace DesignPatterns.Observer
 
         public virtual void Notify(TData data)
         {
-            foreach (var eventHandler in Subscribers)
+            List<Action<TData>> subscribers;
+            lock (Subscribers) subscribers = new List<Action<TData>>(Subscribers);
+            foreach (var eventHandler in subscribers)
             {
                 try
                 {
@@ -31,12 +35,12 @@ namespace DesignPatterns.Observer
 
         public virtual void Add(Action<TData> eventHandler)
         {
-            Subscribers.Add(eventHandler);
+            lock (Subscribers) Subscribers.Add(eventHandler);
         }
 
         public virtual void Remove(Action<TData> eventHandler)
         {
-            Subscribers.Remove(eventHandler);
+            lock (Subscribers) Subscribers.Remove(eventHandler);
         }
     }
 }

@@ -346,12 +346,16 @@ namespace EEG.Logging.EmoLogger
                 Console.Clear();
                 command = "I/O error: EmoLogger: ";
                 CenterCommand(command, exception.Message.ToString());
+                Environment.ExitCode = 1;
+                Console.Read();     //keep the error on screen until Enter, before the finally clears it
             }
             catch (Exception exception)
             {
                 Console.Clear();
                 command = "error: EmoLogger: ";
                 CenterCommand(command, exception.Message.ToString());
+                Environment.ExitCode = 1;
+                Console.Read();     //keep the error on screen until Enter, before the finally clears it
             }
             finally
             {
