@@ -27,6 +27,14 @@ public class ProgramTests
             + file + "\" /dev/null");
     }
 
+    private static void WaitForScreen(Process process, string text)
+    {
+        var shown = new ManualResetEventSlim();
+        process.OutputDataReceived += (sender, e) => { if (e.Data != null && e.Data.Contains(text)) shown.Set(); };
+        process.BeginOutputReadLine();
+        Assert.True(shown.Wait(20000));
+    }
+
     private static string Output(Process process)
     {
         process.StandardInput.Close();
@@ -63,10 +71,7 @@ public class ProgramTests
         var file = Path.GetTempFileName();
         File.WriteAllText(file, "Timestamp,Channel,Data,User,Label\n");
         var process = StartEmoLoggerOnATerminal(file);
-        var prompted = new ManualResetEventSlim();
-        process.OutputDataReceived += (sender, e) => { if (e.Data != null && e.Data.Contains("Press <space>")) prompted.Set(); };
-        process.BeginOutputReadLine();
-        Assert.True(prompted.Wait(20000));
+        WaitForScreen(process, "Press <space>");
         process.StandardInput.Write(" ");
         process.StandardInput.Flush();
         for (var waited = 0; new FileInfo(file).Length < 100 && waited < 30000; waited += 100)
@@ -90,10 +95,7 @@ public class ProgramTests
     public void EmoLoggerShowsAnErrorUntilEnterAndExitsWithOne()
     {
         var process = StartEmoLoggerOnATerminal("/nonexistent/log.csv");
-        var shown = new ManualResetEventSlim();
-        process.OutputDataReceived += (sender, e) => { if (e.Data != null && e.Data.Contains("I/O error: EmoLogger: ")) shown.Set(); };
-        process.BeginOutputReadLine();
-        Assert.True(shown.Wait(20000));
+        WaitForScreen(process, "I/O error: EmoLogger: ");
         Assert.False(process.WaitForExit(1000));
         process.StandardInput.Write("\r");
         process.StandardInput.Flush();
