@@ -1,6 +1,6 @@
 // Stand-in for the Emotiv SDK: its headset can't be had here. It holds only the members that
-// 003_EEG calls and simulates one headset with one user; the real SDK's assembly replaces it for a
-// real headset.
+// the EEG library calls and simulates one headset with one user; the real SDK's assembly
+// replaces it for a real headset.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
