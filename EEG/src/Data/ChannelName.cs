@@ -1,5 +1,3 @@
-using EEG.Data;
-
 namespace EEG.Data
 {
     /// <summary>

@@ -63,7 +63,7 @@ namespace EEG.Engine
         // Base class notification method can be called from derived classes.
         protected virtual void Notify(EEGEventArgs data)
         {
-            this.Notifier.Notify(data); ;
+            this.Notifier.Notify(data);
         }
         #endregion
 

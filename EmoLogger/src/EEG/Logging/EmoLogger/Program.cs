@@ -1,4 +1,3 @@
-using DesignPatterns.Observer;
 using EEG.Data;
 using Logging;
 using System;
@@ -116,7 +115,7 @@ namespace EEG.Logging.EmoLogger
 
                     // Wait for mutex so events won't mutate the queue while writing data to the logger
                     rwlock.WaitOne();
-                    List<EEG.Data.EEGEventArgs> eventargs = new List<EEG.Data.EEGEventArgs>(eventQueue);
+                    List<EEGEventArgs> eventargs = new List<EEGEventArgs>(eventQueue);
                     WriteData(eventargs);
                     rwlock.ReleaseMutex();
 
@@ -133,7 +132,7 @@ namespace EEG.Logging.EmoLogger
         /// together with the timestamp, user and label.
         /// </summary>
         /// <param name="eventargs">List parameter of type EEGEventargs. In this List, we can get all the channels inside the eventArg.</param>
-        private static void WriteData(List<EEG.Data.EEGEventArgs> eventargs)
+        private static void WriteData(List<EEGEventArgs> eventargs)
         {
             // An empty trial writes no rows at all.
             if (eventargs.Count == 0)
@@ -261,7 +260,7 @@ namespace EEG.Logging.EmoLogger
                     logger.Log("Timestamp", "Channel", "Data", "User", "Label");
                 }
 
-                ((ISubscribable<EEGEventArgs>)engine).Subscribe(e =>
+                engine.Subscribe(e =>
                 {
                     // The callback waits for the mutex. While the main thread owns it, for example
                     // before the first start or while paused, the callback blocks instead of
@@ -273,12 +272,12 @@ namespace EEG.Logging.EmoLogger
 
                 engine.Connect();
 
-                bool x = true;
-                bool y = true;
+                bool running = true;
+                bool paused = true;
                 Console.Clear();
                 command = "Press <space> to begin data logging...";
                 CenterCommand(command, "");
-                while (x)
+                while (running)
                 {
                     var key = Console.ReadKey(true);
                     switch (key.Key)
@@ -296,10 +295,10 @@ namespace EEG.Logging.EmoLogger
                                 thlogger.Abort();
                             }
                             engine.Stop();
-                            x = false;
+                            running = false;
                             break;
                         case ConsoleKey.Spacebar:
-                            if (y)
+                            if (paused)
                             {
                                 // Gives a 600 ms lead time before the first trial begins.
                                 Thread.Sleep(300 * startDelay);
@@ -329,9 +328,9 @@ namespace EEG.Logging.EmoLogger
                                 command = "Press <space> to resume data logging...";
                                 CenterCommand(command, "");
                             }
-                            // y is true when the next space press starts or resumes logging, and
-                            // false when it pauses.
-                            y = !y;
+                            // paused is true when the next space press starts or resumes logging,
+                            // and false when it pauses.
+                            paused = !paused;
                             break;
                         default:
                             Console.Clear();
@@ -341,11 +340,11 @@ namespace EEG.Logging.EmoLogger
                     }
                 }
             }
-            catch (System.IO.IOException exception)
+            catch (IOException exception)
             {
                 Console.Clear();
                 command = "I/O error: EmoLogger: ";
-                CenterCommand(command, exception.Message.ToString());
+                CenterCommand(command, exception.Message);
                 Environment.ExitCode = 1;
                 Console.Read();     //keep the error on screen until Enter, before the finally clears it
             }
@@ -353,7 +352,7 @@ namespace EEG.Logging.EmoLogger
             {
                 Console.Clear();
                 command = "error: EmoLogger: ";
-                CenterCommand(command, exception.Message.ToString());
+                CenterCommand(command, exception.Message);
                 Environment.ExitCode = 1;
                 Console.Read();     //keep the error on screen until Enter, before the finally clears it
             }
@@ -361,7 +360,7 @@ namespace EEG.Logging.EmoLogger
             {
                 //dispose engine and close the log
                 Console.Clear();
-                ((IDisposable)engine).Dispose();
+                engine.Dispose();
                 // Closing flushes whatever the StreamWriter still buffers.
                 logger.Close();
                 command = "Bye!";
